@@ -5,7 +5,7 @@
  * shared runner. The coroutine builds a UnityWebRequest and waits for it. After a network error it
  * replays a stored reply when a cache is named. Replies are deserialized into T and passed to
  * success, then always. Failure codes are 10 for a missing form, 20 for timeout and 30 for a
- * network error, and always does not run on these paths.
+ * network error, and always runs after these too.
  */
 using UnityEngine;
 using System.Collections;
@@ -195,6 +195,8 @@ namespace VellaDor.HTTP
 			if (Method == HTTPMethods.POST) {
 				www = UnityWebRequest.Post(url, form);
 			}
+			foreach (KeyValuePair<string, string> header in headers)
+				www.SetRequestHeader (header.Key, header.Value);
 			return www;
 		}
 
@@ -228,7 +230,7 @@ namespace VellaDor.HTTP
 					}
 					else if (!string.IsNullOrEmpty (w.error)) {
 						// A stored reply is processed as if it had just arrived.
-						if (cache != null) {
+						if (!string.IsNullOrEmpty (cache)) {
 							processorCore(cache);
 						} else {
 							failureCallback(30, w.error);
@@ -263,6 +265,7 @@ namespace VellaDor.HTTP
 			if (failure != null) {
 				failure (code, message);
 			}
+			alwaysCallback ();
 		}
 
 		void processorCore(string rawData){

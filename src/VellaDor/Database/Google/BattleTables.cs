@@ -59,6 +59,7 @@ namespace VellaDor.Database.Google
     {
         public string Name;
         public RarityType Rarity;
+        public int Unlockat;
         public float Damage;
         public float Damageperlevel;
         public float Attackinterval;
@@ -75,6 +76,7 @@ namespace VellaDor.Database.Google
     {
         public string Name;
         public RarityType Rarity;
+        public int Unlockat;
         public float Cooldown;
         public float Damage;
         public float Damageperlevel;
@@ -91,6 +93,7 @@ namespace VellaDor.Database.Google
     {
         public string Name;
         public RarityType Rarity;
+        public int Unlockat;
         public int Battlehealth;
         public float Damagebonus;
         public float Attackspeedbonus;

@@ -110,6 +110,8 @@ namespace VellaDor.Database.Google
         public int Legendarycards;
         public int Blueprints;
         public int Saleoffpercentage;
+        public int Slot;
+        public System.DateTime Endtime;
     }
 
     public class RoomAchievements : ScriptableObject

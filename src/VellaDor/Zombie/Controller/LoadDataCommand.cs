@@ -884,6 +884,8 @@ namespace VellaDor.Zombie.Controller
 			{
 				weaponAndAbility = SaveManager.LoadData<WeaponAndAbilityCollection, Vellador.Flatbuffer.WeaponNAbilitySaveData>(path);
 			}
+			ServiceLocator.Set<WeaponAndAbilityCollection>(weaponAndAbility);
+			injectionBinder.Bind<IWeaponAndAbilityCollection>().ToValue(weaponAndAbility);
 
 		}
 

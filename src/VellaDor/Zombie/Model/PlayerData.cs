@@ -9,7 +9,7 @@ using VellaDor.Big;
 
 namespace VellaDor.Zombie.Model
 {
-    public class PlayerData : IPlayerData
+    public partial class PlayerData : IPlayerData
     {
         public PlayerDetail Detail { get; set; }
         public PlayerBonus Bonus { get; set; }
@@ -53,7 +53,7 @@ namespace VellaDor.Zombie.Model
         public int totalRoomIDUnlocked = 1;
         public int maxTotalRoomUnlock = 1;
         public int totalRoomUnderTenUnlocked = 1;
-        public List<int> roomIDUlockedCollection = new List<int> { 1 };
+        public List<int> roomIDUlockedCollection = new List<int>();
         public List<int> boughtItemIDCollection = new List<int>();
         public bool isMovingOnUnlocked;
         public long lastTimeUsedMovingOn;
@@ -107,6 +107,7 @@ namespace VellaDor.Zombie.Model
         public BigDouble TotalDiamondsSpent;
         public bool boughtStarterPack;
         public int slot1BoughtTime;
+        public int slot2BoughtTime;
         public int slot1RoomId = 1;
         public string slot2WeaponName = "SeedsSpitter";
         public DateTime timeStartGame;

@@ -54,7 +54,7 @@ namespace VellaDor.Zombie.Model
         }
     }
 
-    public class RoomDataCollection
+    public partial class RoomDataCollection
     {
         public List<RoomData> data = new List<RoomData>();
     }

@@ -142,6 +142,7 @@ namespace VellaDor.Zombie.UI
 			// The slot's count is raised first, so the availability text and sold-out status below
 			// already include this purchase.
 			slotView.BuySuccess();
+			signalManager.changeDiamondSignal.Dispatch(data.Diamond);
 			this.SetAvailableBuyingTime();
 			if (data.PRICETYPE == PriceType.Diamond)
 			{
