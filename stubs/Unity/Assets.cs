@@ -25,7 +25,8 @@ namespace UnityEngine
     /// extension: TextAsset gets the text, a ScriptableObject the JSON deserialised, and a
     /// GameObject (or a component on it) a prefab described as {"name", "tag", "active",
     /// "components": ["Type.Name" or {"type", "fields": {name: value}}], "children": [...]}. A field
-    /// holding an engine object takes a path below the prefab root ("" for the root). Loaded assets
+    /// holding an engine object takes a path below the prefab root ("" for the root); an object
+    /// value fills a serializable class field by field. Loaded assets
     /// are kept until UnloadAsset; a missing file gives null.
     /// </summary>
     public static class Resources
@@ -89,9 +90,17 @@ namespace UnityEngine
             return built;
         }
 
-        static void Link(Component component, JProperty value, Transform root)
+        static void Link(object component, JProperty value, Transform root)
         {
             FieldInfo field = component.GetType().GetField(value.Name);
+            if (value.Value is JObject && !typeof(Object).IsAssignableFrom(field.FieldType))
+            {
+                object nested = Activator.CreateInstance(field.FieldType, true);
+                foreach (JProperty inner in ((JObject)value.Value).Properties())
+                    Link(nested, inner, root);
+                field.SetValue(component, nested);
+                return;
+            }
             if (!typeof(Object).IsAssignableFrom(field.FieldType))
             {
                 field.SetValue(component, value.Value.ToObject(field.FieldType));
@@ -151,6 +160,12 @@ namespace UnityEngine
         NotReachable,
         ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
+    }
+
+    /// <summary>The device's id: this machine and user.</summary>
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier => Environment.MachineName + "-" + Environment.UserName;
     }
 
     public static class Application

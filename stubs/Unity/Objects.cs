@@ -143,14 +143,26 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in pair.Key.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
                 {
-                    object value = field.GetValue(pair.Key);
-                    Object mapped;
                     if (!field.IsInitOnly)
-                        field.SetValue(pair.Value, value is Object && map.TryGetValue((Object)value, out mapped) ? mapped : value);
+                        field.SetValue(pair.Value, Remap(field.GetValue(pair.Key), map));
                 }
             }
             foreach (MonoBehaviour behaviour in copy.Tree<MonoBehaviour>(true))
                 behaviour.Wake();
+            return copy;
+        }
+
+        /// <summary>Serializable class values are copied field by field, as the engine does.</summary>
+        static object Remap(object value, Dictionary<Object, Object> map)
+        {
+            Object mapped;
+            if (value is Object)
+                return map.TryGetValue((Object)value, out mapped) ? mapped : value;
+            if (value == null || !value.GetType().IsSerializable || !value.GetType().IsClass || value is string || value is Delegate || value is System.Collections.IEnumerable)
+                return value;
+            object copy = Activator.CreateInstance(value.GetType(), true);
+            foreach (FieldInfo field in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                field.SetValue(copy, Remap(field.GetValue(value), map));
             return copy;
         }
 

@@ -5,6 +5,7 @@
 using System.Collections.Generic;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.api;
+using strange.extensions.dispatcher.eventdispatcher.api;
 using VellaDor.Utils;
 using VellaDor.Zombie.Common;
 using VellaDor.Zombie.Model;

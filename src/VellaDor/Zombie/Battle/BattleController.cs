@@ -106,8 +106,8 @@ namespace VellaDor.Zombie.Battle
 			// The gap between spawns shrinks as the wave grows: 20 zombies give 0.38 + 7/20 = 0.73
 			// seconds. With 0 zombies the quotient is infinite, but the spawn loop never runs.
 			float time = 0.38f + 7f / WaveData.TotalZombie;
-			battleRoutineRunner.StartCoroutine (this.AutoGenerateZombieRoutine (time));
-			battleRoutineRunner.StartCoroutine (this.BattleTimeRoutine ());
+			autoGenerateRoutine = battleRoutineRunner.StartCoroutine (this.AutoGenerateZombieRoutine (time));
+			battleTimeRoutine = battleRoutineRunner.StartCoroutine (this.BattleTimeRoutine ());
 		}
 
 		/// <summary>
@@ -122,10 +122,12 @@ namespace VellaDor.Zombie.Battle
 			}
 		}
 
+		Coroutine autoGenerateRoutine, battleTimeRoutine;
+
 		public void StopAutoGenerateZombie ()
 		{
-			battleRoutineRunner.StopCoroutine ("AutoGenerateZombieRoutine");
-			battleRoutineRunner.StopCoroutine ("BattleTimeRoutine");
+			battleRoutineRunner.StopCoroutine (autoGenerateRoutine);
+			battleRoutineRunner.StopCoroutine (battleTimeRoutine);
 		}
 
 		/// <summary>

@@ -5,7 +5,6 @@
 using UnityEngine;
 using VellaDor.Zombie.View;
 using VellaDor.Zombie.Service;
-using VellaDor.Zombie.UserInterface.Common;
 using VellaDor.Zombie.Common;
 using VellaDor.Zombie.Controller;
 using VellaDor.Zombie.UI;

@@ -7,27 +7,19 @@ using UnityEngine;
 using alleyCore;
 using VellaDor.Zombie.Controller;
 using VellaDor.Zombie.View;
-using VellaDor.Tutorial.Custom;
 using VellaDor.Utils;
 using ZombieNamespace;
 using VellaDor.Zombie.Common;
 using VellaDor.Database.Google;
 using VellaDor.Zombie.Service;
-using VellaDor.Tutorial.TutorialCommand;
 using VellaDor.Ad;
 using DG.Tweening;
 using VellaDor.Big;
 using strange.extensions.dispatcher.api;
 using VellaDor.Zombie.UI;
-using VellaDor.Tutorial.Common;
-using VellaDor.Tutorial;
 using strange.extensions.mediation.api;
-using VellaDor.Zombie.UserInterface.Common;
 using VellaDor.Zombie.UserInterface;
-using VellaDor.Zombie.Service.Analytics;
-using VellaDor.Zombie.Analytics;
 using VellaDor.Zombie.Data;
-using VellaDor.Zombie.Analytics.Event;
 
 namespace VellaDor.Zombie.Controller
 {

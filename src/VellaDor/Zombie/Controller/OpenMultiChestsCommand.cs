@@ -21,7 +21,6 @@ using VellaDor.Zombie.Data;
 using VellaDor.Zombie.Service;
 using VellaDor.Zombie.Common;
 using VellaDor.Zombie.Model;
-using alleyCore.MoreTween;
 using VellaDor.Zombie.Battle;
 using alleyCore;
 using DG.Tweening;
@@ -29,9 +28,6 @@ using ZombieNamespace;
 using VellaDor.Zombie.View;
 using VellaDor.Zombie.UserInterface;
 using VellaDor.PlayGamesSDK.Core;
-using VellaDor.Zombie.Service.Analytics;
-using VellaDor.Zombie.Analytics.Event;
-using VellaDor.Zombie.Analytics;
 using VellaDor.Utils;
 using VellaDor.Zombie.UI;
 

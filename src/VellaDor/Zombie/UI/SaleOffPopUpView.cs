@@ -9,7 +9,7 @@ using VellaDor.Database.Google;
 
 namespace VellaDor.Zombie.UI
 {
-	public class SaleOffPopUpView : View
+	public class SaleOffPopUpView : strange.extensions.mediation.impl.View
 	{
 		public SaleOffPreviewView previewView;
 		public SaleOffDetailView detailView;
