@@ -6,40 +6,47 @@ using VellaDor.Big;
 using VellaDor.Database;
 using VellaDor.Utils;
 using VellaDor.Zombie;
+using VellaDor.Zombie.Controller;
+using VellaDor.Zombie.Common;
 using VellaDor.Zombie.Model;
 using VellaDor.Zombie.Service.Server;
 using VellaDor.Zombie.View;
 using Xunit;
-using ZombieNamespace;
 
 [Collection("Game")]
 public class GameTests : IDisposable
 {
-    GameObject context;
+    Scene scene;
 
     public GameTests()
     {
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid());
     }
 
-    IPlayerData Start()
+    Scene Start() => scene = new Scene();
+
+    public void Dispose() => scene?.Destroy();
+
+    RewardSeen OpenChest(ChestType type)
     {
-        context = new GameObject("GameContext");
-        context.AddComponent<GameContextView>();
-        Engine.Run(1f);
-        return ServiceLocator.Get<IPlayerData>();
+        scene.Get<OpenChestSignal>().Dispatch(type, false);
+        Engine.Run(0.5f);
+        var reward = new RewardSeen(scene.chestPopup.reward, scene.chestPopup.gameObject.activeSelf);
+        scene.chestPopup.closeButton.SimulateClick();
+        return reward;
     }
 
-    public void Dispose() => UnityEngine.Object.Destroy(context);
+    record RewardSeen(VellaDor.Zombie.Data.ChestRewardData reward, bool shown);
+
+    int Cards() => ServiceLocator.Get<WeaponAndAbilityCollection>().All().Sum(e => e.Cards);
 
     [Fact]
-    public void NewGameStartsWithTheFirstRoomAndSaves()
+    public void NewGameStartsWithTheFirstRoomForSaleAndSaves()
     {
         Start();
-        var rooms = ServiceLocator.Get<RoomViewModelCollection>();
-        Assert.Equal(12, rooms.Count);
-        Assert.False(rooms[0].model.IsUnlocked);
-        Assert.Equal(0, rooms[0].model.UnlockCondition.Price);
+        Assert.Equal(12, scene.Rooms.Count);
+        Assert.False(scene.Rooms[0].model.IsUnlocked);
+        Assert.Equal(0, scene.Rooms[0].model.UnlockCondition.Price);
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "playerdata.flatbuffers")));
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "roomdata.flatbuffers")));
     }
@@ -47,14 +54,15 @@ public class GameTests : IDisposable
     [Fact]
     public void SavedGameComesBackOnTheNextStart()
     {
-        Start();
-        ServiceLocator.Get<SignalManager>().changeGasSignal.Dispatch((BigDouble)500, false);
-        ServiceLocator.Get<RoomViewModelCollection>()[1].model.Level = 7;
+        Start().Rooms[0].view.Unlock();
+        scene.Signals.changeGasSignal.Dispatch((BigDouble)500, false);
+        scene.Rooms[1].model.Level = 7;
         Engine.Quit();
-        UnityEngine.Object.Destroy(context);
-        var player = Start();
-        Assert.Equal((BigDouble)500, player.Detail.gas);
-        Assert.Equal(7, ServiceLocator.Get<RoomViewModelCollection>()[1].model.Level);
+        scene.Destroy();
+        Start();
+        Assert.Equal((BigDouble)500, scene.Player.Detail.gas);
+        Assert.True(scene.Rooms[0].model.IsUnlocked);
+        Assert.Equal(7, scene.Rooms[1].model.Level);
     }
 
     [Fact]
@@ -66,14 +74,121 @@ public class GameTests : IDisposable
         ServiceLocator.Set(new ServerDataResponse { playerDataResponse = response });
         try
         {
-            var player = Start();
-            Assert.Equal((BigDouble)42, player.Detail.diamond);
-            Assert.Equal(3, ServiceLocator.Get<RoomViewModelCollection>()[1].model.Level);
+            Start();
+            Assert.Equal((BigDouble)42, scene.Player.Detail.diamond);
+            Assert.Equal(3, scene.Rooms[1].model.Level);
             Assert.True(ButtonEnableData.Load().battleButton);
         }
         finally
         {
             ServiceLocator.Set(new ServerDataResponse());
         }
+    }
+
+    [Fact]
+    public void FirstCommonChestsGiveScriptedContentsAndWaitForTheClose()
+    {
+        Start();
+        var first = OpenChest(ChestType.Common);
+        Assert.True(first.shown);
+        Assert.Equal(new[] { "AlarmClock", "SeedsSpitter", "ZapGun", "Gust", "MineralWater" }, first.reward.cards.Keys);
+        Assert.Equal(5, Cards());
+        scene.Get<OpenChestSignal>().Dispatch(ChestType.Common, false);
+        scene.Get<OpenChestSignal>().Dispatch(ChestType.Common, false);
+        Assert.Equal(2, scene.Player.Detail.totalCommonChestOpened);
+        Assert.Equal(2, scene.Player.Detail.toolbox);
+        Assert.Equal(10, Cards());
+    }
+
+    [Fact]
+    public void LaterChestRollsDiamondsToolboxesAndCards()
+    {
+        Start().Player.Detail.totalCommonChestOpened = 2;
+        UnityEngine.Random.InitState(3);
+        var legendary = OpenChest(ChestType.Legendary).reward;
+        Assert.Equal((BigDouble)legendary.diamond, scene.Player.Detail.diamond);
+        Assert.InRange(legendary.diamond, 2, 20);
+        Assert.Equal(legendary.normalToolBox, scene.Player.Detail.toolbox);
+        Assert.InRange(legendary.normalToolBox + legendary.uniqueToolBox, 3, 5);
+        Assert.Contains("CrazyChopper", legendary.cards.Keys);
+        Assert.Equal(60 - 1 - legendary.normalToolBox - legendary.uniqueToolBox, Cards());
+        var common = OpenChest(ChestType.Common).reward;
+        Assert.Equal(0, common.diamond);
+    }
+
+    [Fact]
+    public void SeveralChestsOpenOneAfterAnotherAsEachIsClosed()
+    {
+        Start().Player.OtherInfo.totalNormalChestNotOpened = 2;
+        scene.Player.OtherInfo.totalRareChestNotOpened = 1;
+        scene.Signals.openMultiChestSinal.Dispatch(1f);
+        var opened = new System.Collections.Generic.List<ChestType>();
+        for (int i = 0; i < 20 && opened.Count < 3; i++)
+        {
+            Engine.Run(0.5f);
+            if (scene.chestPopup.gameObject.activeSelf)
+            {
+                opened.Add(scene.chestPopup.reward.chestType);
+                scene.chestPopup.closeButton.SimulateClick();
+            }
+        }
+        Assert.Equal(new[] { ChestType.Common, ChestType.Common, ChestType.Rare }, opened);
+        Assert.Equal(0, scene.Player.OtherInfo.totalNormalChestNotOpened + scene.Player.OtherInfo.totalRareChestNotOpened);
+    }
+
+    [Fact]
+    public void FewToolboxesOpenOneAtATimeAndTenOrMoreAllAtOnce()
+    {
+        Start().Player.Detail.toolbox = 3;
+        UnityEngine.Random.InitState(5);
+        scene.Get<OpenBluePrintBoxSignal>().Dispatch();
+        Assert.Equal(2, scene.Player.Detail.toolbox);
+        Assert.Single(ServiceLocator.Get<ToolBoxPopupMediator>().view.openedParts);
+        scene.Player.Detail.toolbox = 12;
+        scene.Get<OpenBluePrintBoxSignal>().Dispatch();
+        Assert.Equal(0, scene.Player.Detail.toolbox);
+        int parts = scene.Rooms.Sum(e => e.model.BluePrint.Data.Count);
+        Assert.Equal(parts, ServiceLocator.Get<ToolBoxPopupMediator>().view.openedParts.Count);
+        Assert.StartsWith(parts - 1 + " new parts", ServiceLocator.Get<OpenBlueBoxMediator>().view.shown);
+    }
+
+    [Fact]
+    public void PassingTimeFillsOneBatchOrEveryCycleForAutoCollectRooms()
+    {
+        Start().Rooms[0].view.Unlock();
+        scene.Signals.changeGasSignal.Dispatch((BigDouble)8, false);
+        scene.Rooms[1].view.Unlock();
+        scene.Rooms[1].model.AutoCollectProduction = true;
+        scene.Get<PassingTimeSignal>().Dispatch(1);
+        Assert.Equal(scene.Rooms[0].model.RoomRevenue, scene.Rooms[0].model.CurrentRoomRevenue);
+        Assert.Equal("4", scene.Rooms[0].view.gasProduction);
+        var auto = scene.Rooms[1].model;
+        Assert.Equal((BigDouble)Math.Floor(3600.0 / auto.TotalLoadingTime) * auto.RoomRevenue, auto.CurrentRoomRevenue);
+    }
+
+    [Fact]
+    public void MovingOnUnlocksAtItsRoomAndResetsTheRun()
+    {
+        Start().Rooms[0].view.Unlock();
+        scene.Signals.changeGasSignal.Dispatch((BigDouble)1000000, false);
+        scene.Rooms[1].view.Unlock();
+        Assert.False(scene.Player.Detail.isMovingOnUnlocked);
+        scene.Rooms[2].view.Unlock();
+        Assert.True(scene.Player.Detail.isMovingOnUnlocked);
+        scene.Signals.movingOnStartSignal.Dispatch();
+        Engine.Run(5f);
+        Assert.False(scene.Player.Detail.isMovingOnUnlocked);
+        Assert.Equal((BigDouble)0, scene.Player.Detail.gas);
+        Assert.True(scene.Player.Detail.survivor > 0);
+        Assert.All(scene.Rooms, e => Assert.False(e.model.IsUnlocked));
+    }
+
+    [Fact]
+    public void SpendingMoreGasThanHeldChangesNothing()
+    {
+        Start().Rooms[0].view.Unlock();
+        scene.Rooms[3].view.Unlock();
+        Assert.False(scene.Rooms[3].model.IsUnlocked);
+        Assert.Equal((BigDouble)0, scene.Player.Detail.gas);
     }
 }

@@ -35,6 +35,7 @@ namespace VellaDor.Big
             {
                 if (mantissa == 0)
                 {
+                    mantissa = 0;
                     exponent = 0;
                 }
                 return;
