@@ -74,14 +74,10 @@ public static class Program
                 PrintChest();
                 break;
             case "open-chests":
-                scene.Player.OtherInfo.totalNormalChestNotOpened += int.Parse(words[1]);
+                int chests = int.Parse(words[1]);
+                scene.Player.OtherInfo.totalNormalChestNotOpened += chests;
                 scene.Signals.openMultiChestSinal.Dispatch(0.5f);
-                for (int i = 0; i < 10 * int.Parse(words[1]); i++)
-                {
-                    Engine.Run(0.5f);
-                    if (scene.chestPopup.gameObject.activeSelf)
-                        PrintChest();
-                }
+                RunClosingChests(10 * chests);
                 break;
             case "open-toolboxes":
                 int boxes = scene.Player.Detail.toolbox;
@@ -120,11 +116,7 @@ public static class Program
                 shop.detailView.btnBuy.SimulateClick();
                 Engine.Run(1f);
                 Console.WriteLine("pack " + slot.data.TYPEOFPACK + " for " + slot.data.Pricecost + " " + slot.data.PRICETYPE + ": " + shop.detailView.availableText.text);
-                for (int i = 0; i < 40 && scene.chestPopup.gameObject.activeSelf; i++)
-                {
-                    PrintChest();
-                    Engine.Run(0.5f);
-                }
+                RunClosingChests(40);
                 break;
             case "request":
                 Request(words);
@@ -143,6 +135,17 @@ public static class Program
             return;
         Console.WriteLine(reward.chestType + " chest: " + reward.diamond + " diamonds, " + reward.normalToolBox + " toolboxes, " + reward.uniqueToolBox + " unique, cards " + string.Join(", ", reward.cards.Select(e => e.Key + " x" + e.Value)));
         scene.chestPopup.closeButton.SimulateClick();
+    }
+
+    /// <summary>Steps half a second at a time, closing each chest that opens meanwhile.</summary>
+    static void RunClosingChests(int steps)
+    {
+        for (int i = 0; i < steps; i++)
+        {
+            PrintChest();
+            Engine.Run(0.5f);
+        }
+        PrintChest();
     }
 
     static void Battle(float seconds)
