@@ -70,14 +70,13 @@ public static class Program
                 break;
             case "open-chest":
                 scene.Get<OpenChestSignal>().Dispatch(Enum.Parse<ChestType>(words[1]), false);
-                Engine.Run(0.5f);
-                PrintChest();
+                PrintChests(1);
                 break;
             case "open-chests":
                 int chests = int.Parse(words[1]);
                 scene.Player.OtherInfo.totalNormalChestNotOpened += chests;
                 scene.Signals.openMultiChestSinal.Dispatch(0.5f);
-                RunClosingChests(10 * chests);
+                PrintChests(10 * chests);
                 break;
             case "open-toolboxes":
                 int boxes = scene.Player.Detail.toolbox;
@@ -112,11 +111,10 @@ public static class Program
             case "buy":
                 var shop = scene.OpenShop();
                 var slot = words[1] == "1" ? (SlotView)shop.previewView.slot1View : shop.previewView.slot2View;
-                slot.btnSlot.SimulateClick();
-                shop.detailView.btnBuy.SimulateClick();
+                scene.Buy(slot);
                 Engine.Run(1f);
                 Console.WriteLine("pack " + slot.data.TYPEOFPACK + " for " + slot.data.Pricecost + " " + slot.data.PRICETYPE + ": " + shop.detailView.availableText.text);
-                RunClosingChests(40);
+                PrintChests(40);
                 break;
             case "request":
                 Request(words);
@@ -127,25 +125,11 @@ public static class Program
         return true;
     }
 
-    /// <summary>Prints what the open chest gave and taps its close button.</summary>
-    static void PrintChest()
+    /// <summary>Steps the clock, printing what each chest that opens meanwhile gave as it is closed.</summary>
+    static void PrintChests(int steps)
     {
-        var reward = scene.chestPopup.reward;
-        if (reward == null || !scene.chestPopup.gameObject.activeSelf)
-            return;
-        Console.WriteLine(reward.chestType + " chest: " + reward.diamond + " diamonds, " + reward.normalToolBox + " toolboxes, " + reward.uniqueToolBox + " unique, cards " + string.Join(", ", reward.cards.Select(e => e.Key + " x" + e.Value)));
-        scene.chestPopup.closeButton.SimulateClick();
-    }
-
-    /// <summary>Steps half a second at a time, closing each chest that opens meanwhile.</summary>
-    static void RunClosingChests(int steps)
-    {
-        for (int i = 0; i < steps; i++)
-        {
-            PrintChest();
-            Engine.Run(0.5f);
-        }
-        PrintChest();
+        foreach (var reward in scene.RunClosingChests(steps))
+            Console.WriteLine(reward.chestType + " chest: " + reward.diamond + " diamonds, " + reward.normalToolBox + " toolboxes, " + reward.uniqueToolBox + " unique, cards " + string.Join(", ", reward.cards.Select(e => e.Key + " x" + e.Value)));
     }
 
     static void Battle(float seconds)

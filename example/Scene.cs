@@ -3,11 +3,13 @@
  * game context view, one room view per room, the chest and toolbox popups and the parallax
  * behind the rooms; the sale-off popup and the battle come from their prefabs when asked for.
  */
+using System.Collections.Generic;
 using strange.extensions.context.impl;
 using UnityEngine;
 using VellaDor.Utils;
 using VellaDor.Zombie;
 using VellaDor.Zombie.Battle;
+using VellaDor.Zombie.Data;
 using VellaDor.Zombie.Model;
 using VellaDor.Zombie.UI;
 using VellaDor.Zombie.View;
@@ -56,6 +58,29 @@ public class Scene
             Engine.Run(0.1f);
         }
         return shop;
+    }
+
+    /// <summary>Taps the slot, then the detail view's buy button.</summary>
+    public void Buy(SlotView slot)
+    {
+        slot.btnSlot.SimulateClick();
+        OpenShop().detailView.btnBuy.SimulateClick();
+    }
+
+    /// <summary>Steps half a second at a time, closing each chest that opens meanwhile, and returns what they gave.</summary>
+    public List<ChestRewardData> RunClosingChests(int steps)
+    {
+        var opened = new List<ChestRewardData>();
+        for (int i = 0; i < steps; i++)
+        {
+            Engine.Run(0.5f);
+            if (chestPopup.gameObject.activeSelf)
+            {
+                opened.Add(chestPopup.reward);
+                chestPopup.closeButton.SimulateClick();
+            }
+        }
+        return opened;
     }
 
     public BattleController StartBattle()

@@ -122,16 +122,7 @@ public class GameTests : IDisposable
         Start().Player.OtherInfo.totalNormalChestNotOpened = 2;
         scene.Player.OtherInfo.totalRareChestNotOpened = 1;
         scene.Signals.openMultiChestSinal.Dispatch(1f);
-        var opened = new System.Collections.Generic.List<ChestType>();
-        for (int i = 0; i < 20 && opened.Count < 3; i++)
-        {
-            Engine.Run(0.5f);
-            if (scene.chestPopup.gameObject.activeSelf)
-            {
-                opened.Add(scene.chestPopup.reward.chestType);
-                scene.chestPopup.closeButton.SimulateClick();
-            }
-        }
+        var opened = scene.RunClosingChests(20).Select(e => e.chestType);
         Assert.Equal(new[] { ChestType.Common, ChestType.Common, ChestType.Rare }, opened);
         Assert.Equal(0, scene.Player.OtherInfo.totalNormalChestNotOpened + scene.Player.OtherInfo.totalRareChestNotOpened);
     }

@@ -14,48 +14,24 @@ using Xunit;
 [Collection("Game")]
 public class ShopTests : IDisposable
 {
-    Scene scene = NewScene();
+    Scene scene;
     SaleOffPopUpView shop;
 
-    static Scene NewScene()
+    public ShopTests()
     {
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "shop-tests-" + Guid.NewGuid());
-        return new Scene();
+        scene = new Scene();
+        shop = scene.OpenShop();
     }
-
-    public ShopTests() => shop = scene.OpenShop();
 
     public void Dispose() => scene.Destroy();
-
-    /// <summary>Taps the slot, then the detail view's buy button.</summary>
-    void Buy(SlotView slot)
-    {
-        slot.btnSlot.SimulateClick();
-        shop.detailView.btnBuy.SimulateClick();
-    }
 
     /// <summary>Fills the slot with another offer, as when the current one ends, and buys it.</summary>
     void Buy(SlotView slot, int offerID)
     {
         scene.Player.OtherInfo.slot1BoughtTime = scene.Player.OtherInfo.slot2BoughtTime = 0;
         slot.Init(Resources.Load<VariableShopOfferItem>(BattlePrefabName.VARIABLE_SHOP_OFFER_DATA).dataArray.First(e => e.ID == offerID));
-        Buy(slot);
-    }
-
-    /// <summary>Steps time, closing each chest that opens, and counts them.</summary>
-    int ChestsOpened()
-    {
-        int opened = 0;
-        for (int i = 0; i < 40; i++)
-        {
-            Engine.Run(0.5f);
-            if (scene.chestPopup.gameObject.activeSelf)
-            {
-                opened++;
-                scene.chestPopup.closeButton.SimulateClick();
-            }
-        }
-        return opened;
+        scene.Buy(slot);
     }
 
     [Fact]
@@ -65,16 +41,16 @@ public class ShopTests : IDisposable
         Assert.Equal("BigLegendaryChest", slot.data.TYPEOFPACK.ToString());
         Assert.Matches(@"^\d+D \d+H$", slot.timeRemainString);
         scene.Signals.changeDiamondSignal.Dispatch((BigDouble)299);
-        Buy(slot);
+        scene.Buy(slot);
         Assert.Equal((BigDouble)299, scene.Player.Detail.diamond);
         Assert.Equal(0, scene.Player.OtherInfo.slot1BoughtTime);
-        Assert.Equal(0, ChestsOpened());
+        Assert.Equal(0, scene.RunClosingChests(40).Count);
 
         scene.Signals.changeDiamondSignal.Dispatch((BigDouble)1);
         shop.detailView.btnBuy.SimulateClick();
         Assert.Equal((BigDouble)50, scene.Player.Detail.diamond);
         Assert.Equal("1/2 Available", shop.detailView.availableText.text);
-        Assert.Equal(3, ChestsOpened());
+        Assert.Equal(3, scene.RunClosingChests(40).Count);
         Assert.Equal(1, scene.Player.Detail.totalRareChestOpened);
         Assert.Equal(2, scene.Player.Detail.totalLegendaryChestOpened);
     }
@@ -84,7 +60,7 @@ public class ShopTests : IDisposable
     {
         string failure = null;
         ServiceLocator.Get<IAPService>().OnPurchaseFailed += (product, reason) => failure = product + " " + reason;
-        Buy(shop.previewView.slot2View);
+        scene.Buy(shop.previewView.slot2View);
         Assert.Equal("rare_card_pack unpaid", failure);
         Assert.Equal(0, scene.Player.OtherInfo.slot2BoughtTime);
         Assert.Equal("2/2 Available", shop.detailView.availableText.text);
@@ -116,7 +92,7 @@ public class ShopTests : IDisposable
             Buy(shop.previewView.slot1View, 3);
             Assert.Equal((BigDouble)700, scene.Player.Detail.diamond);
             Assert.True(scene.Player.OtherInfo.boughtStarterPack);
-            Assert.Equal(5, ChestsOpened());
+            Assert.Equal(5, scene.RunClosingChests(40).Count);
         }
         finally
         {

@@ -35,6 +35,7 @@ namespace VellaDor.Big
             {
                 if (mantissa == 0)
                 {
+                    // Also turns -0 into 0, so a zero has no sign.
                     mantissa = 0;
                     exponent = 0;
                 }
