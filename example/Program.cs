@@ -49,7 +49,7 @@ public static class Program
                     continue;
                 }
             }
-            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is InvalidOperationException)
             {
                 Console.WriteLine(Actions);
                 continue;

@@ -6,6 +6,7 @@ using VellaDor.Big;
 using VellaDor.Database;
 using VellaDor.Utils;
 using VellaDor.Zombie;
+using VellaDor.Zombie.Battle.UIMediator;
 using VellaDor.Zombie.Controller;
 using VellaDor.Zombie.Common;
 using VellaDor.Zombie.Model;
@@ -163,6 +164,9 @@ public class GameTests : IDisposable
         Start().Rooms[0].view.Unlock();
         scene.Signals.changeGasSignal.Dispatch((BigDouble)1000000, false);
         scene.Rooms[1].view.Unlock();
+        BigDouble gas = scene.Player.Detail.gas;
+        scene.Rooms[1].view.Unlock();
+        Assert.Equal(gas, scene.Player.Detail.gas);
         Assert.False(scene.Player.Detail.isMovingOnUnlocked);
         scene.Rooms[2].view.Unlock();
         Assert.True(scene.Player.Detail.isMovingOnUnlocked);
@@ -172,6 +176,8 @@ public class GameTests : IDisposable
         Assert.Equal((BigDouble)0, scene.Player.Detail.gas);
         Assert.True(scene.Player.Detail.survivor > 0);
         Assert.All(scene.Rooms, e => Assert.False(e.model.IsUnlocked));
+        scene.Rooms[0].view.Unlock();
+        Assert.Equal(3, scene.Player.Detail.totalRoomIDUnlocked);
     }
 
     [Fact]
@@ -181,5 +187,8 @@ public class GameTests : IDisposable
         scene.Rooms[3].view.Unlock();
         Assert.False(scene.Rooms[3].model.IsUnlocked);
         Assert.Equal((BigDouble)0, scene.Player.Detail.gas);
+        scene.StartBattle();
+        Engine.Run(1f);
+        Assert.Single(ServiceLocator.Get<HUDBattleRoomMediator>().view.battleRoomCollection);
     }
 }

@@ -25,10 +25,5 @@ namespace VellaDor.Utils
         {
             services.Remove(typeof(T));
         }
-
-        public static void Clear()
-        {
-            services.Clear();
-        }
     }
 }

@@ -55,9 +55,6 @@ namespace VellaDor.Zombie
         public ChangeDiamondSignal changeDiamondSignal { get; set; }
 
         [Inject]
-        public ChangeSurvivorSignal changeSurvivorSignal { get; set; }
-
-        [Inject]
         public ChangeWeaponAndAblityCardQuantitySignal changeWeaponAndAbilityCardQuantitySignal { get; set; }
 
         [Inject]

@@ -57,20 +57,24 @@ namespace VellaDor.Zombie.View
             normalUI.bluePrintView.name = "BluePrint" + part;
         }
 
-        /// <summary>Pays the unlock price; the room unlocks only when the gas covered it.</summary>
+        /// <summary>Pays the unlock price of a locked room; it unlocks only when the gas covered it.</summary>
         public void Unlock()
         {
             IPlayerData playerData = signalManager.playerData;
             RoomData room = viewModel.model;
+            if (room.IsUnlocked)
+            {
+                return;
+            }
             bool enough = playerData.Detail.gas >= room.UnlockCondition.BigPrice;
             signalManager.changeGasSignal.Dispatch(-room.UnlockCondition.BigPrice, false);
-            if (room.IsUnlocked || !enough)
+            if (!enough)
             {
                 return;
             }
             room.IsUnlocked = true;
             playerData.Detail.roomIDUlockedCollection.Add(room.ID);
-            playerData.Detail.totalRoomIDUnlocked++;
+            playerData.Detail.totalRoomIDUnlocked = System.Math.Max(playerData.Detail.totalRoomIDUnlocked, room.ID);
             playerData.Detail.totalRoomUnderTenUnlocked++;
             playerData.Detail.maxTotalRoomUnlock = System.Math.Max(playerData.Detail.maxTotalRoomUnlock, playerData.Detail.totalRoomIDUnlocked);
             if (room.Info.ID >= globalGameConfig.RoomIDToUnlockMovingOn)
