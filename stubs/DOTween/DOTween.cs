@@ -1,4 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): tweens advance on the Engine's frames in scaled time, reach their end value after their duration, then run OnComplete.
+// Stand-in for DOTween (DG.Tweening): tweens advance on the Engine's frames, reach their end value after their duration, then run OnComplete.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -41,11 +41,6 @@ namespace VellaDor.HTTP.StandIn
             return Root;
         }
 
-        public void Stop()
-        {
-            listener.Close();
-        }
-
         void Serve()
         {
             while (true)

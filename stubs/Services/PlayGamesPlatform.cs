@@ -1,7 +1,7 @@
 /*
- * Stand-in for the social sign-in and achievements platform the game hands on to through its
- * own social service. Sign-in is local and always succeeds; unlocked achievement ids are kept in
- * a list so tests can read them.
+ * Stand-in for the achievements platform the game hands on to through its own social service.
+ * No platform is reachable: unlocked achievement ids are kept in a list, for whoever reads the
+ * platform.
  */
 using System;
 using System.Collections.Generic;
@@ -24,24 +24,8 @@ namespace VellaDor.PlayGamesSDK.Core
             }
         }
 
-        public static PlayGamesPlatform Activate()
-        {
-            return Instance;
-        }
-
-        public bool IsAuthenticated { get; private set; }
-
         /// <summary>Ids in the order first unlocked, each once.</summary>
         public readonly List<string> UnlockedAchievements = new List<string>();
-
-        public void Authenticate(Action<bool> callback)
-        {
-            IsAuthenticated = true;
-            if (callback != null)
-            {
-                callback(true);
-            }
-        }
 
         public void UnlockAchievement(string id, Action<bool> callback)
         {

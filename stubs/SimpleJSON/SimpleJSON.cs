@@ -1,11 +1,9 @@
 /*
  * Stand-in for the SimpleJSON library: a read-only JSON node over a Newtonsoft JToken. Lookups of
- * a missing key, an index out of range or a JSON null give C# null, so "node[key] != null" tests
- * presence.
+ * a missing key or a JSON null give C# null, so "node[key] != null" tests presence.
  */
 using System.Collections.Generic;
 using System.Globalization;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace SimpleJSON
@@ -38,16 +36,6 @@ namespace SimpleJSON
             }
         }
 
-        /// <summary>The i-th array item, or the value of the i-th property of an object.</summary>
-        public JSONNode this[int index]
-        {
-            get
-            {
-                List<JSONNode> children = new List<JSONNode>(Childs);
-                return index >= 0 && index < children.Count ? children[index] : null;
-            }
-        }
-
         /// <summary>Items of an array or property values of an object; none for a plain value.</summary>
         public IEnumerable<JSONNode> Childs
         {
@@ -68,16 +56,6 @@ namespace SimpleJSON
                     }
                 }
             }
-        }
-
-        public IEnumerable<JSONNode> Children
-        {
-            get { return Childs; }
-        }
-
-        public int Count
-        {
-            get { return token is JContainer ? ((JContainer)token).Count : 0; }
         }
 
         /// <summary>A plain value as text (invariant culture, booleans as true/false); "" for arrays and objects.</summary>
@@ -112,15 +90,6 @@ namespace SimpleJSON
             get { return (int)AsDouble; }
         }
 
-        public long AsLong
-        {
-            get
-            {
-                long result;
-                return long.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : (long)AsDouble;
-            }
-        }
-
         public float AsFloat
         {
             get { return (float)AsDouble; }
@@ -139,12 +108,6 @@ namespace SimpleJSON
         public static implicit operator string(JSONNode node)
         {
             return node == null ? null : node.Value;
-        }
-
-        /// <summary>The node as compact JSON text.</summary>
-        public override string ToString()
-        {
-            return token.ToString(Formatting.None);
         }
     }
 }

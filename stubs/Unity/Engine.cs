@@ -19,7 +19,7 @@ namespace UnityEngine
         public static void Step()
         {
             AsyncOperation.WaitPending();
-            Time.deltaTime = FrameTime * Time.timeScale;
+            Time.deltaTime = FrameTime;
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += FrameTime;
             MonoBehaviour[] live = behaviours.ToArray();
@@ -40,7 +40,7 @@ namespace UnityEngine
             FrameEnded?.Invoke();
         }
 
-        /// <summary>Steps frames until the given seconds of unscaled time have passed.</summary>
+        /// <summary>Steps frames until the given seconds have passed.</summary>
         public static void Run(float seconds)
         {
             for (int frames = (int)Math.Ceiling(seconds / FrameTime - 0.001f); frames > 0; frames--)
@@ -73,17 +73,11 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        /// <summary>Frame time passed, unaffected by timeScale.</summary>
+        /// <summary>Frame time passed; the stand-in has no time scale, so it keeps pace with time.</summary>
         public static float realtimeSinceStartup { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    /// <summary>Waits in scaled time.</summary>
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -104,7 +98,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal readonly IEnumerator routine;

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 namespace UnityEngine
 {
     /// <summary>Done when its task ends; Engine.Step waits for pending ones before each frame.</summary>
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         static readonly List<Task> pending = new List<Task>();
         readonly Task task;

@@ -20,14 +20,11 @@ namespace strange.extensions.command.api
         void Execute();
         void Retain();
         void Release();
-        void Fail();
         bool retain { get; }
-        bool cancelled { get; }
     }
 
     public interface ICommandBinding
     {
-        object key { get; }
         ICommandBinding To<T>() where T : ICommand;
         ICommandBinding Once();
         ICommandBinding InSequence();
@@ -37,7 +34,6 @@ namespace strange.extensions.command.api
     {
         ICommandBinding Bind<T>();
         ICommandBinding Bind(object key);
-        void Unbind(object key);
         void ReleaseCommand(ICommand command);
     }
 }
@@ -54,11 +50,7 @@ namespace strange.extensions.command.impl
         [Inject]
         public ICommandBinder commandBinder { get; set; }
 
-        /// <summary>For event-triggered commands, the event's data; otherwise null.</summary>
-        public object data { get; set; }
-
         public bool retain { get; private set; }
-        public bool cancelled { get; private set; }
 
         public virtual void Execute()
         {
@@ -77,13 +69,6 @@ namespace strange.extensions.command.impl
             {
                 commandBinder.ReleaseCommand(this);
             }
-        }
-
-        /// <summary>Releases the command and stops the rest of its sequence.</summary>
-        public void Fail()
-        {
-            cancelled = true;
-            Release();
         }
     }
 
@@ -137,8 +122,7 @@ namespace strange.extensions.command.impl
         }
 
         /// <summary>
-        /// For a signal type, binds it as a singleton unless already bound (also cross-context
-        /// from a parent) and keys the binding on that instance; any other type is an event key.
+        /// For a signal type, binds it as a singleton unless already bound and keys the binding on that instance; any other type is an event key.
         /// </summary>
         public ICommandBinding Bind<T>()
         {
@@ -166,7 +150,7 @@ namespace strange.extensions.command.impl
             BaseSignal signal = key as BaseSignal;
             if (signal != null)
             {
-                Action<BaseSignal, object[]> hook = (s, args) => Trigger(binding, args, s.types, null);
+                Action<BaseSignal, object[]> hook = (s, args) => Trigger(binding, args, s.types);
                 binding.hook = hook;
                 signal.OnDispatched += hook;
             }
@@ -174,15 +158,14 @@ namespace strange.extensions.command.impl
             {
                 Action<IEvent> hook = evt => Trigger(binding,
                     evt.data == null ? new object[] { evt } : new object[] { evt, evt.data },
-                    evt.data == null ? new[] { typeof(IEvent) } : new[] { typeof(IEvent), evt.data.GetType() },
-                    evt.data);
+                    evt.data == null ? new[] { typeof(IEvent) } : new[] { typeof(IEvent), evt.data.GetType() });
                 binding.hook = hook;
                 dispatcher.AddListener(key, hook);
             }
             return binding;
         }
 
-        public void Unbind(object key)
+        void Unbind(object key)
         {
             CommandBinding binding;
             if (!bindings.TryGetValue(key, out binding))
@@ -208,13 +191,13 @@ namespace strange.extensions.command.impl
                 return;
             }
             retained.Remove(command);
-            if (next != null && !command.cancelled)
+            if (next != null)
             {
                 next();
             }
         }
 
-        void Trigger(CommandBinding binding, object[] values, Type[] types, object data)
+        void Trigger(CommandBinding binding, object[] values, Type[] types)
         {
             if (binding.isOnce)
             {
@@ -222,38 +205,34 @@ namespace strange.extensions.command.impl
             }
             if (binding.isSequence)
             {
-                Run(binding.commands, 0, values, types, data);
+                Run(binding.commands, 0, values, types);
                 return;
             }
             foreach (Type type in binding.commands.ToArray())
             {
-                Execute(type, values, types, data, null);
+                Execute(type, values, types, null);
             }
         }
 
-        void Run(List<Type> commands, int index, object[] values, Type[] types, object data)
+        void Run(List<Type> commands, int index, object[] values, Type[] types)
         {
             if (index >= commands.Count)
             {
                 return;
             }
-            Execute(commands[index], values, types, data, () => Run(commands, index + 1, values, types, data));
+            Execute(commands[index], values, types, () => Run(commands, index + 1, values, types));
         }
 
-        void Execute(Type type, object[] values, Type[] types, object data, Action next)
+        void Execute(Type type, object[] values, Type[] types, Action next)
         {
             ICommand command = (ICommand)Activator.CreateInstance(type, true);
-            if (command is Command)
-            {
-                ((Command)command).data = data;
-            }
-            ((Injector)injectionBinder.injector).Inject(command, values, types);
+            injectionBinder.injector.Inject(command, values, types);
             command.Execute();
             if (command.retain)
             {
                 retained[command] = next;
             }
-            else if (next != null && !command.cancelled)
+            else if (next != null)
             {
                 next();
             }

@@ -1,8 +1,8 @@
 /*
  * Stand-in for StrangeIoC's MVCS context and context view. A context owns an injection binder,
  * an event dispatcher, a command binder (signals and events) and a mediation binder. The first
- * context made becomes MVCSContext.firstContext; later contexts fall back to its CrossContext
- * bindings. Start runs mapBindings, registers views that arrived early, then Launch dispatches
+ * context made becomes MVCSContext.firstContext, which owns the views under no context view.
+ * Start runs mapBindings, registers views that arrived early, then Launch dispatches
  * ContextEvent.START on the context dispatcher.
  */
 using System.Collections.Generic;
@@ -21,16 +21,13 @@ namespace strange.extensions.context.api
 {
     public enum ContextKeys
     {
-        CONTEXT,
         CONTEXT_VIEW,
-        CONTEXT_DISPATCHER,
-        CROSS_CONTEXT_DISPATCHER
+        CONTEXT_DISPATCHER
     }
 
     public enum ContextEvent
     {
-        START,
-        REMOVE
+        START
     }
 
     public interface IContext
@@ -53,56 +50,36 @@ namespace strange.extensions.context.impl
         readonly List<MonoBehaviour> pendingViews = new List<MonoBehaviour>();
         bool mapped;
 
-        public MVCSContext(MonoBehaviour view) : this(view, true)
-        {
-        }
-
-        /// <summary>autoStartup false leaves calling Start() to the host.</summary>
-        public MVCSContext(MonoBehaviour view, bool autoStartup)
+        public MVCSContext(MonoBehaviour view)
         {
             contextView = view;
             if (firstContext == null || firstContext.contextView == null)
             {
                 firstContext = this;
             }
-            else
-            {
-                parent = firstContext;
-            }
             addCoreComponents();
-            if (autoStartup)
-            {
-                Start();
-            }
+            Start();
         }
 
         public MonoBehaviour contextView { get; private set; }
-        /// <summary>The first context, when this one is not it.</summary>
-        public MVCSContext parent { get; private set; }
         public IInjectionBinder injectionBinder { get; set; }
         public ICommandBinder commandBinder { get; set; }
         public IMediationBinder mediationBinder { get; set; }
         public IEventDispatcher dispatcher { get; set; }
 
         /// <summary>
-        /// Makes the binders and binds IInjectionBinder, ICommandBinder, IMediationBinder, IContext
-        /// (CONTEXT), the view's GameObject (CONTEXT_VIEW), IEventDispatcher (CONTEXT_DISPATCHER)
-        /// and, in the first context, a CrossContext IEventDispatcher (CROSS_CONTEXT_DISPATCHER).
+        /// Makes the binders and binds IInjectionBinder, ICommandBinder, IMediationBinder, the view's
+        /// GameObject (CONTEXT_VIEW) and IEventDispatcher (CONTEXT_DISPATCHER).
         /// </summary>
         protected virtual void addCoreComponents()
         {
-            InjectionBinder binder = new InjectionBinder(parent == null ? null : (InjectionBinder)parent.injectionBinder);
+            InjectionBinder binder = new InjectionBinder();
             injectionBinder = binder;
             dispatcher = new EventDispatcher();
             commandBinder = new CommandBinder(binder, dispatcher);
             mediationBinder = new MediationBinder(binder);
-            binder.Bind<IContext>().ToValue(this).ToName(ContextKeys.CONTEXT);
             binder.Bind<GameObject>().ToValue(contextView.gameObject).ToName(ContextKeys.CONTEXT_VIEW);
             binder.Bind<IEventDispatcher>().ToValue(dispatcher).ToName(ContextKeys.CONTEXT_DISPATCHER);
-            if (parent == null)
-            {
-                binder.Bind<IEventDispatcher>().ToValue(new EventDispatcher()).ToName(ContextKeys.CROSS_CONTEXT_DISPATCHER).CrossContext();
-            }
         }
 
         public virtual IContext Start()
@@ -172,10 +149,9 @@ namespace strange.extensions.context.impl
             mediationBinder.RemoveView(view);
         }
 
-        /// <summary>Called when the context view is destroyed: dispatches REMOVE, forgets firstContext.</summary>
+        /// <summary>Called when the context view is destroyed: forgets firstContext.</summary>
         public virtual void OnRemove()
         {
-            dispatcher.Dispatch(ContextEvent.REMOVE);
             if (firstContext == this)
             {
                 firstContext = null;

@@ -1,8 +1,7 @@
 /*
  * Stand-in for StrangeIoC's injection binder: bindings from a type (and optional name) to a
  * type, a singleton or a value, and an injector that fills [Inject] properties and fields by
- * reflection and then calls [PostConstruct] methods. A binder may have a parent; bindings the
- * parent marks CrossContext are visible through the child and resolved by the parent.
+ * reflection and then calls [PostConstruct] methods.
  */
 using System;
 using System.Collections.Generic;
@@ -13,35 +12,16 @@ namespace strange.extensions.injector.api
 {
     public interface IInjectionBinding
     {
-        Type key { get; }
-        object name { get; }
-        object value { get; }
-        bool isSingleton { get; }
-        bool isCrossContext { get; }
         IInjectionBinding To<T>();
-        IInjectionBinding To(object o);
         IInjectionBinding ToValue(object o);
         IInjectionBinding ToSingleton();
         IInjectionBinding ToName(object n);
-        IInjectionBinding CrossContext();
-    }
-
-    public interface IInjector
-    {
-        object Inject(object target);
     }
 
     public interface IInjectionBinder
     {
-        IInjector injector { get; }
         IInjectionBinding Bind<T>();
-        IInjectionBinding Bind(Type key);
-        IInjectionBinding GetBinding(Type key, object name);
         T GetInstance<T>();
-        T GetInstance<T>(object name);
-        object GetInstance(Type key);
-        object GetInstance(Type key, object name);
-        object Inject(object target);
     }
 }
 
@@ -58,38 +38,25 @@ namespace strange.extensions.injector.impl
 
     public class InjectionBinding : IInjectionBinding
     {
-        internal readonly InjectionBinder binder;
         internal object instance;
         internal bool injected;
 
-        public InjectionBinding(InjectionBinder binder, Type key)
+        public InjectionBinding(Type key)
         {
-            this.binder = binder;
             this.key = key;
             value = key;
         }
 
         public Type key { get; private set; }
         public object name { get; private set; }
-        /// <summary>The type to create, or the instance given to To(object)/ToValue.</summary>
+        /// <summary>The type to create, or the instance given to ToValue.</summary>
         public object value { get; private set; }
         public bool isSingleton { get; private set; }
-        public bool isCrossContext { get; private set; }
 
         public IInjectionBinding To<T>()
         {
-            return To(typeof(T));
-        }
-
-        /// <summary>A Type means "create this type"; anything else is bound as a value.</summary>
-        public IInjectionBinding To(object o)
-        {
-            if (o is Type)
-            {
-                value = o;
-                return this;
-            }
-            return ToValue(o);
+            value = typeof(T);
+            return this;
         }
 
         public IInjectionBinding ToValue(object o)
@@ -111,12 +78,6 @@ namespace strange.extensions.injector.impl
             name = n;
             return this;
         }
-
-        public IInjectionBinding CrossContext()
-        {
-            isCrossContext = true;
-            return this;
-        }
     }
 
     public class InjectionBinder : IInjectionBinder
@@ -124,21 +85,13 @@ namespace strange.extensions.injector.impl
         readonly List<InjectionBinding> bindings = new List<InjectionBinding>();
         readonly Injector _injector;
 
-        public InjectionBinder() : this(null)
+        public InjectionBinder()
         {
-        }
-
-        /// <summary>parent: the binder whose CrossContext bindings this one falls back to.</summary>
-        public InjectionBinder(InjectionBinder parent)
-        {
-            this.parent = parent;
             _injector = new Injector(this);
             Bind<IInjectionBinder>().ToValue(this);
         }
 
-        public InjectionBinder parent { get; set; }
-
-        public IInjector injector
+        public Injector injector
         {
             get { return _injector; }
         }
@@ -151,26 +104,18 @@ namespace strange.extensions.injector.impl
         /// <summary>A later binding of the same type and name hides an earlier one.</summary>
         public IInjectionBinding Bind(Type key)
         {
-            InjectionBinding binding = new InjectionBinding(this, key);
+            InjectionBinding binding = new InjectionBinding(key);
             bindings.Add(binding);
             return binding;
         }
 
-        public IInjectionBinding GetBinding(Type key, object name)
+        public InjectionBinding GetBinding(Type key, object name)
         {
             for (int i = bindings.Count - 1; i >= 0; i--)
             {
                 if (bindings[i].key == key && Equals(bindings[i].name, name))
                 {
                     return bindings[i];
-                }
-            }
-            if (parent != null)
-            {
-                IInjectionBinding inherited = parent.GetBinding(key, name);
-                if (inherited != null && inherited.isCrossContext)
-                {
-                    return inherited;
                 }
             }
             return null;
@@ -181,25 +126,15 @@ namespace strange.extensions.injector.impl
             return (T)GetInstance(typeof(T), null);
         }
 
-        public T GetInstance<T>(object name)
-        {
-            return (T)GetInstance(typeof(T), name);
-        }
-
-        public object GetInstance(Type key)
-        {
-            return GetInstance(key, null);
-        }
-
         public object GetInstance(Type key, object name)
         {
-            InjectionBinding binding = (InjectionBinding)GetBinding(key, name);
+            InjectionBinding binding = GetBinding(key, name);
             if (binding == null)
             {
                 throw new InjectionException("No injection binding for type " + key.FullName
                     + (name == null ? "" : " with name " + name));
             }
-            return binding.binder.Resolve(binding);
+            return Resolve(binding);
         }
 
         public object Inject(object target)
@@ -232,7 +167,7 @@ namespace strange.extensions.injector.impl
         }
     }
 
-    public class Injector : IInjector
+    public class Injector
     {
         class InjectPoint
         {

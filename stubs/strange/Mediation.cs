@@ -3,7 +3,7 @@
  * view registers with its context, the view is injected, each bound mediator is added as a
  * component on the view's GameObject, injected (the view itself fills the mediator's first
  * unnamed [Inject] member whose type accepts the view) and gets OnRegister. Removing the view
- * calls OnRemove and destroys the mediators.
+ * destroys the mediators.
  */
 using System;
 using System.Collections.Generic;
@@ -23,7 +23,6 @@ namespace strange.extensions.mediation.api
     public interface IMediator
     {
         void OnRegister();
-        void OnRemove();
     }
 
     public interface IMediationBinding
@@ -99,7 +98,7 @@ namespace strange.extensions.mediation.impl
             foreach (Type type in binding.mediators)
             {
                 IMediator mediator = (IMediator)view.gameObject.AddComponent(type);
-                ((Injector)injectionBinder.injector).Inject(mediator, new object[] { view }, new[] { view.GetType() });
+                injectionBinder.injector.Inject(mediator, new object[] { view }, new[] { view.GetType() });
                 mediators.Add(mediator);
                 mediator.OnRegister();
             }
@@ -115,7 +114,6 @@ namespace strange.extensions.mediation.impl
             live.Remove(view);
             foreach (IMediator mediator in mediators)
             {
-                mediator.OnRemove();
                 UnityEngine.Object.Destroy((MonoBehaviour)mediator);
             }
         }
@@ -123,16 +121,8 @@ namespace strange.extensions.mediation.impl
 
     public class Mediator : MonoBehaviour, IMediator
     {
-        [Inject(ContextKeys.CONTEXT_VIEW)]
-        public GameObject contextView { get; set; }
-
         /// <summary>Called once the mediator and its view are injected.</summary>
         public virtual void OnRegister()
-        {
-        }
-
-        /// <summary>Called when the view is removed (destroyed), before the mediator is destroyed.</summary>
-        public virtual void OnRemove()
         {
         }
     }
