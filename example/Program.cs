@@ -49,7 +49,7 @@ public static class Program
                     continue;
                 }
             }
-            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is InvalidOperationException)
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
             {
                 Console.WriteLine(Actions);
                 continue;
@@ -85,7 +85,10 @@ public static class Program
                 Console.WriteLine("opened " + (boxes - scene.Player.Detail.toolbox) + " of " + boxes + " toolboxes: " + ServiceLocator.Get<OpenBlueBoxMediator>().view.shown);
                 break;
             case "unlock":
-                scene.Rooms.First(e => e.model.Info.ID == int.Parse(words[1])).view.Unlock();
+                var toUnlock = scene.Rooms.FirstOrDefault(e => e.model.Info.ID == int.Parse(words[1]));
+                if (toUnlock == null)
+                    return false;
+                toUnlock.view.Unlock();
                 Engine.Run(0.1f);
                 break;
             case "collect":

@@ -60,11 +60,11 @@ public class Scene
         return shop;
     }
 
-    /// <summary>Taps the slot, then the detail view's buy button.</summary>
+    /// <summary>Taps a slot of the open shop, then its detail view's buy button.</summary>
     public void Buy(SlotView slot)
     {
         slot.btnSlot.SimulateClick();
-        OpenShop().detailView.btnBuy.SimulateClick();
+        shop.detailView.btnBuy.SimulateClick();
     }
 
     /// <summary>Steps half a second at a time, closing each chest that opens meanwhile, and returns what they gave.</summary>

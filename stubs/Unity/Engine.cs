@@ -21,7 +21,6 @@ namespace UnityEngine
             AsyncOperation.WaitPending();
             Time.deltaTime = FrameTime;
             Time.time += Time.deltaTime;
-            Time.realtimeSinceStartup += FrameTime;
             MonoBehaviour[] live = behaviours.ToArray();
             foreach (MonoBehaviour behaviour in live)
             {
@@ -73,8 +72,8 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        /// <summary>Frame time passed; the stand-in has no time scale, so it keeps pace with time.</summary>
-        public static float realtimeSinceStartup { get; internal set; }
+        /// <summary>The stand-in has no time scale, so real time keeps pace with time.</summary>
+        public static float realtimeSinceStartup => time;
     }
 
     public sealed class WaitForSeconds
