@@ -5,11 +5,14 @@ using UnityEngine;
 using VellaDor.Big;
 using VellaDor.Database;
 using VellaDor.Utils;
+using VellaDor.Utils.Flatbuffers;
+using Vellador.Flatbuffer;
 using VellaDor.Zombie;
 using VellaDor.Zombie.Battle.UIMediator;
 using VellaDor.Zombie.Controller;
 using VellaDor.Zombie.Common;
 using VellaDor.Zombie.Model;
+using VellaDor.Zombie.Repository;
 using VellaDor.Zombie.Service.Server;
 using VellaDor.Zombie.View;
 using Xunit;
@@ -25,6 +28,15 @@ public class GameTests : IDisposable
     }
 
     Scene Start() => scene = new Scene();
+
+    /// <summary>Quits and starts again from the local save, as if last played at the time given.</summary>
+    void Restart(DateTime lastPlayed)
+    {
+        Engine.Quit();
+        scene.Destroy();
+        SaveGame.Instance.Save(lastPlayed.Ticks, "data.alley?tag=LTP");
+        Start();
+    }
 
     public void Dispose() => scene?.Destroy();
 
@@ -58,12 +70,38 @@ public class GameTests : IDisposable
         Start().Rooms[0].view.Unlock();
         scene.Signals.changeGasSignal.Dispatch((BigDouble)500, false);
         scene.Rooms[1].model.Level = 7;
-        Engine.Quit();
-        scene.Destroy();
-        Start();
+        Restart(DateTime.Now);
         Assert.Equal((BigDouble)500, scene.Player.Detail.gas);
         Assert.True(scene.Rooms[0].model.IsUnlocked);
         Assert.Equal(7, scene.Rooms[1].model.Level);
+        Engine.Quit();
+        scene.Destroy();
+        string path = Path.Combine(Application.persistentDataPath, "roomdata.flatbuffers");
+        var saved = SaveManager.LoadData<RoomDataCollection, RoomDetailSaveData>(path);
+        saved.data.RemoveAll(e => e.ID == 12);
+        SaveManager.SaveData<RoomDataCollection, RoomDetailSaveData>(path, saved);
+        Start();
+        Assert.Equal((BigDouble)500, scene.Player.Detail.gas);
+        Assert.False(scene.Rooms[11].model.IsUnlocked);
+    }
+
+    [Fact]
+    public void TimeAwayCreditsEveryAutoCollectRoomAndNeverRunsBackwards()
+    {
+        Start().Rooms[0].view.Unlock();
+        scene.Signals.changeGasSignal.Dispatch((BigDouble)8, false);
+        scene.Rooms[1].view.Unlock();
+        scene.Rooms[0].model.AutoCollectProduction = scene.Rooms[1].model.AutoCollectProduction = true;
+        scene.Player.Bonus.IsApplyFogAway = true;
+        scene.Player.Bonus.FogAwayTimeRemain = 30;
+        Restart(DateTime.Now.AddSeconds(-100));
+        int away = scene.Player.OtherInfo.LastIdleTime;
+        foreach (RoomData room in scene.Rooms.Take(2).Select(e => e.model))
+            Assert.Equal((30 / room.TotalLoadingTime * ZombieGameConstant.FogAwayProfitBonus + (away - 30.0) / room.TotalLoadingTime) * room.RoomRevenue.ToDouble(), room.CurrentRoomRevenue.ToDouble(), 6);
+        scene.Player.Detail.makingCoffeeTimeCountDown = 100;
+        Restart(DateTime.Now.AddHours(1));
+        Assert.Equal(0, scene.Player.OtherInfo.LastIdleTime);
+        Assert.Equal(100, scene.Player.Detail.makingCoffeeTimeCountDown);
     }
 
     [Fact]
@@ -156,6 +194,9 @@ public class GameTests : IDisposable
         Assert.Equal("4", scene.Rooms[0].view.gasProduction);
         var auto = scene.Rooms[1].model;
         Assert.Equal((BigDouble)Math.Floor(3600.0 / auto.TotalLoadingTime) * auto.RoomRevenue, auto.CurrentRoomRevenue);
+        scene.Rooms[0].model.CurrentLoadingTime = 5000;
+        scene.Get<PassingTimeSignal>().Dispatch(1);
+        Assert.Equal(1400, scene.Rooms[0].model.CurrentLoadingTime);
     }
 
     [Fact]

@@ -4,8 +4,8 @@
  * parameters and one success, failure and always callback, then Send starts a coroutine on the
  * shared runner. The coroutine builds a UnityWebRequest and waits for it. After a network error it
  * replays a stored reply when a cache is named. Replies are deserialized into T and passed to
- * success, then always. Failure codes are 10 for a missing form, 20 for timeout and 30 for a
- * network error, and always runs after these too.
+ * success, then always. Failure codes are 10 for a missing form, 20 for timeout, 30 for a
+ * network error and 40 for a reply that does not parse, and always runs after these too.
  */
 using UnityEngine;
 using System.Collections;
@@ -193,6 +193,7 @@ namespace VellaDor.HTTP
 			// Only POST swaps in a form post, so every other method is sent as a GET.
 			UnityWebRequest www = UnityWebRequest.Get(url);
 			if (Method == HTTPMethods.POST) {
+				www.Dispose ();
 				www = UnityWebRequest.Post(url, form);
 			}
 			foreach (KeyValuePair<string, string> header in headers)
@@ -273,9 +274,9 @@ namespace VellaDor.HTTP
 				T result = JsonConvert.DeserializeObject<T> (JsonPostProcessor(rawData));
 				successCallback(result);
 			}catch(System.Exception e){
-				// A parse failure still reaches success, with a default-constructed T, so the
-				// callback alone cannot tell it from an empty reply.
-				successCallback(System.Activator.CreateInstance<T>());
+				// A reply that does not parse is a failure with code 40, not an empty success.
+				failureCallback(40, e.Message);
+				return;
 			}
 			alwaysCallback ();
 		}

@@ -329,7 +329,6 @@ namespace VellaDor.Zombie.Controller
 								roomVM.model.CurrentRoomRevenue += perfect_time1* roomVM.model.RoomRevenue*ZombieGameConstant.FogAwayProfitBonus;
 								double perfect_time2 = (lastTimeStartGame + roomVM.model.CurrentLoadingTime - playerData.Bonus.FogAwayTimeRemain)/roomVM.model.TotalLoadingTime;
 								roomVM.model.CurrentRoomRevenue += perfect_time2*roomVM.model.RoomRevenue;
-								playerData.Bonus.FogAwayTimeRemain = 0;
 								// What is left is the part of the elapsed time that the counted
 								// cycles do not cover; in the example, 95+5−(3+7)×10 = 0.
 								roomVM.model.CurrentLoadingTime = lastTimeStartGame + roomVM.model.CurrentLoadingTime - (perfect_time1+perfect_time2)*roomVM.model.TotalLoadingTime;
@@ -369,6 +368,11 @@ namespace VellaDor.Zombie.Controller
 					}
 
 				}
+				// The fog-away time left is spent once every auto-collecting room has had its share.
+				if(playerData.Bonus.IsApplyFogAway == false)
+				{
+					playerData.Bonus.FogAwayTimeRemain = 0;
+				}
 			}
 			else
 			{
@@ -394,6 +398,10 @@ namespace VellaDor.Zombie.Controller
 					int lastTimeStartGame = (lastTimePlayed == 0) ? 0 : (int)new TimeSpan(dateTime.Now().Ticks - lastTimePlayed).TotalSeconds;
 
 					lastTimeStartGame = Math.Min(lastTimeStartGame,ZombieGameConstant.MaxTimeComeBack);
+					if (lastTimeStartGame < 0)
+					{
+						lastTimeStartGame = 0;
+					}
 					
 					// Sections are copied into the injected playerData instead of replacing it, so
 					// the same object stays injected.
@@ -458,7 +466,7 @@ namespace VellaDor.Zombie.Controller
 						// weapon and ability names are reset to "Empty".
 						if(PlayerPrefs.GetInt("FirstLoadFlatBuffers",0) == 0)
 						{
-							roomVM.model = saveGame.Load<RoomData>(roomID,"RoomData");
+							roomVM.model = saveGame.Load<RoomData>(roomID,"RoomData") ?? roomVM.model;
 							
 							roomVM.model.AbilityName = "Empty";
 							roomVM.model.WeaponName = "Empty";
@@ -468,9 +476,8 @@ namespace VellaDor.Zombie.Controller
 						else
 						{
 							
-							// Find returns null when the file has no entry with this ID; the next
-							// line then throws, and the catch below starts a new game.
-							roomVM.model = roomDataList.Find(e => e.ID == roomID);
+							// A room the file has no entry for keeps the bare model built above.
+							roomVM.model = roomDataList.Find(e => e.ID == roomID) ?? roomVM.model;
 						}
 						// Info and UnlockCondition always come from the bundled assets, not the
 						// save, and revenue, upgrade price and loading time are then recalculated
@@ -512,7 +519,6 @@ namespace VellaDor.Zombie.Controller
 									roomVM.model.CurrentRoomRevenue += perfect_time1* roomVM.model.RoomRevenue*ZombieGameConstant.FogAwayProfitBonus;
 									double perfect_time2 = (lastTimeStartGame + roomVM.model.CurrentLoadingTime - playerData.Bonus.FogAwayTimeRemain)/roomVM.model.TotalLoadingTime;
 									roomVM.model.CurrentRoomRevenue += perfect_time2*roomVM.model.RoomRevenue;
-									playerData.Bonus.FogAwayTimeRemain = 0;
 									roomVM.model.CurrentLoadingTime = lastTimeStartGame + roomVM.model.CurrentLoadingTime - (perfect_time1+perfect_time2)*roomVM.model.TotalLoadingTime;
 
 								}
@@ -539,6 +545,10 @@ namespace VellaDor.Zombie.Controller
 						}
 						
 
+					}
+					if(playerData.Bonus.IsApplyFogAway == false)
+					{
+						playerData.Bonus.FogAwayTimeRemain = 0;
 					}
 					// A legacy load recalculates attack bonuses from the rooms just restored, so
 					// it must come after the room loop; the flag then moves later loads to
@@ -777,8 +787,8 @@ namespace VellaDor.Zombie.Controller
 			
 			string path = Application.persistentDataPath + "/" + "roomdata.flatbuffers";
 			SaveManager.SaveData<RoomDataCollection, RoomDetailSaveData>(path,roomDataCollection);
-			playerData.Detail.nextLevelExp = ZombieMath.NextLevelExp(playerData.Detail.level + 1, 0);
 			playerData.Detail.level = 1;
+			playerData.Detail.nextLevelExp = ZombieMath.NextLevelExp(playerData.Detail.level + 1, 0);
 			// Other info, tap bonus and tutorial progress are replaced with new objects.
 			playerData.OtherInfo = new PlayerOtherInformation();
 			playerData.OtherInfo.LastTimeUseDailyDouble = AlleyDateTime.NowTicks();

@@ -45,7 +45,7 @@ namespace VellaDor.Zombie.Controller
                     }
                     else
                     {
-                        vm.model.CurrentLoadingTime = passingTime;
+                        vm.model.CurrentLoadingTime -= passingTime;
 
                     }
                 }
