@@ -606,7 +606,7 @@ namespace VellaDor.Zombie.Controller
 				{
 					// Special blueprint boxes cost 10% more for each one already opened, rounded:
 					// a base of 100 with 2 opened gives 121.
-					itemList[i].Price = Math.Round(itemList[i].Price * Math.Pow(1.1f,(double)playerData.OtherInfo.TotalSpecialBoxOpened));
+					itemList[i].Price = Math.Round(itemList[i].Price * Math.Pow(1.1f,playerData.OtherInfo.TotalSpecialBoxOpened));
 				}
 				
 				itemList[i].BigPrice = new BigDouble(itemList[i].Price);
@@ -782,7 +782,7 @@ namespace VellaDor.Zombie.Controller
 				roomVM.model.ID = roomID;
 				
 				// The same model objects are collected for the room save file written below.
-				roomDataList.Add((RoomData)roomVM.model);
+				roomDataList.Add(roomVM.model);
 			}
 			
 			string path = Application.persistentDataPath + "/" + "roomdata.flatbuffers";
@@ -1003,9 +1003,7 @@ namespace VellaDor.Zombie.Controller
 		{
 			TextAsset diamondConfigTxt = Resources.Load<TextAsset>("Data/DiamondConfiguration");
 			
-			FFDiamondConfig diamondConfig = new FFDiamondConfig();
-
-			diamondConfig = JsonConvert.DeserializeObject<FFDiamondConfig>(diamondConfigTxt.text);
+			FFDiamondConfig diamondConfig = JsonConvert.DeserializeObject<FFDiamondConfig>(diamondConfigTxt.text);
 
 			ServiceLocator.Set<FFDiamondConfig>(diamondConfig);
 		}
@@ -1288,9 +1286,9 @@ namespace VellaDor.Zombie.Controller
 		private void LoadZombieConfig()
 		{
 			
-			string weaponAndAbilityData = Resources.Load<TextAsset>("Data/ZombieData").text;
+			string zombieDataInfo = Resources.Load<TextAsset>("Data/ZombieData").text;
 			
-			ZombieConfig tempZombieConfig = JsonConvert.DeserializeObject<ZombieConfig>(weaponAndAbilityData);
+			ZombieConfig tempZombieConfig = JsonConvert.DeserializeObject<ZombieConfig>(zombieDataInfo);
 			
 			zombieConfig.FlyingZombieTimeAppear = tempZombieConfig.FlyingZombieTimeAppear;
 			

@@ -67,11 +67,11 @@ namespace VellaDor.Zombie.Controller
             playerModel.Detail.boughtItemIDCollection = new List<int>();
             // Computed from playerModel before the gas totals and unlocked rooms are cleared
             // below, so it still sees this run's progress.
-            BigDouble reset = ZombieMath.NumberOfSurvivorCanBeCollected(playerModel);
-            playerModel.Detail.previousSurvivorFromLastTimeRestart += reset;
-            this.changeSurvivorSignal.Dispatch(reset);
+            BigDouble collectedSurvivors = ZombieMath.NumberOfSurvivorCanBeCollected(playerModel);
+            playerModel.Detail.previousSurvivorFromLastTimeRestart += collectedSurvivors;
+            this.changeSurvivorSignal.Dispatch(collectedSurvivors);
 
-            playerModel.Detail.totalGasSinceLastTimeReset = (BigDouble)(0L);
+            playerModel.Detail.totalGasSinceLastTimeReset = 0;
             playerModel.Detail.totalRoomUnderTenUnlocked = 0;
             playerModel.Detail.roomIDUlockedCollection.Clear();
             playerModel.OtherInfo.IsUnlocked9thRoom = false;

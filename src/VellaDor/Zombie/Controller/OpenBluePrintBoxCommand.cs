@@ -67,7 +67,7 @@ namespace VellaDor.Zombie.Controller
             }
             totalPart = 0;
             totalDiamondBonus = 0;
-            totalGasBonus = (BigDouble)0L;
+            totalGasBonus = 0;
             // With 5 boxes only one is opened per execution; with 12 all twelve are opened.
             if(playerData.Detail.toolbox < 10)
             {
@@ -155,7 +155,7 @@ namespace VellaDor.Zombie.Controller
                                 isDuplicate = true;
                                 BigDouble addGas = ZombieMath.DuplicatedBluePrintPartGasBonus(roomViewCollection);
                                 ServiceLocator.Get<SignalManager>().changeGasSignal.Dispatch(addGas, false);
-                                playerData.Detail.diamond += (BigDouble)2L;
+                                playerData.Detail.diamond += 2;
 
                                 ServiceLocator.Get<ToolBoxPopupMediator>().view.congratsObject.InitDuplicatedPart(2, ZombieMath.ConvertToWackyString(addGas, 2), 0);
                             }
@@ -231,7 +231,7 @@ namespace VellaDor.Zombie.Controller
                             {
                                 isDuplicate = true;
                                 BigDouble addGas = ZombieMath.DuplicatedBluePrintPartGasBonus(roomViewCollection);
-                                playerData.Detail.diamond += (BigDouble)2L;
+                                playerData.Detail.diamond += 2;
                                 totalGasBonus += addGas;
                                 totalDiamondBonus += 2;
                             }

@@ -108,7 +108,7 @@ namespace VellaDor.Zombie.Controller
                 // the common slot count.
                 diamondGet = GetDiamond();
                 Debug.Log("You got " + diamondGet + "diamonds");
-                changeDiamonSignal.Dispatch((BigDouble)diamondGet);
+                changeDiamonSignal.Dispatch(diamondGet);
                 GetBluePrint();
                 GetCard();
             }
@@ -353,27 +353,27 @@ namespace VellaDor.Zombie.Controller
         {
             // Get new item list and its rare rate (sum rate = 1 and item rate = rare rate * itemrate/ sum itemrate 
             List<string> newCardList = new List<string>();
-            List<float> report = CardDropRate(listItem);
+            List<float> dropRates = CardDropRate(listItem);
             for (int i = 0; i < quantity; i++)
             {
                 float rate = UnityEngine.Random.value;
                 float rateTemp = 0;
-                // In this cumulative walk, j == report.Count - 1 forces a pick when float rounding
+                // In this cumulative walk, j == dropRates.Count - 1 forces a pick when float rounding
                 // leaves the sum just under rate.
-                for (int j = 0; j < report.Count; j++)
+                for (int j = 0; j < dropRates.Count; j++)
                 {
-                    rateTemp += report[j];
-                    if (rate < rateTemp || j == report.Count - 1)
+                    rateTemp += dropRates[j];
+                    if (rate < rateTemp || j == dropRates.Count - 1)
                     {
                         newCardList.Add(listItem[j].Name);
-                        float rateValue = report[j];
+                        float rateValue = dropRates[j];
                         // The picked item's rate drops to 0 and the others are scaled by 1 / (1 -
                         // rateValue), keeping the sum at 1 for the next draw: [0.5, 0.3, 0.2]
                         // after picking the first becomes [0, 0.6, 0.4].
-                        report[j] = 0;
-                        for(int h=0;h<report.Count;h++)
+                        dropRates[j] = 0;
+                        for(int h=0;h<dropRates.Count;h++)
                         {
-                            report[h] += report[h] * rateValue / (1 - rateValue);
+                            dropRates[h] += dropRates[h] * rateValue / (1 - rateValue);
                         }
                         break;
                     }
@@ -389,7 +389,7 @@ namespace VellaDor.Zombie.Controller
         List<int> RandomQuantity(int total, int quantity)
         {
             List<int> listIndex = new List<int>();
-            List<int> newCardList = new List<int>();
+            List<int> parts = new List<int>();
             for(int i=0;i<quantity - 1;i++)
             {
                 int ranNumber = UnityEngine.Random.Range(1, total);
@@ -410,24 +410,24 @@ namespace VellaDor.Zombie.Controller
                 {
                     Debug.Log(i + " - " + quantity);
                     Debug.Log(listIndex[i]);
-                    newCardList.Add(i == quantity - 2 ? listIndex[i] : listIndex[i] - listIndex[i + 1]);
+                    parts.Add(i == quantity - 2 ? listIndex[i] : listIndex[i] - listIndex[i + 1]);
                 }
                 // With quantity 2 the loop above does not run, so the single cut becomes the first
                 // part.
                 if (quantity > 2)
                 {
-                    newCardList.Add(listIndex[0] - listIndex[1]);
+                    parts.Add(listIndex[0] - listIndex[1]);
                 }
                 else
                 {
-                    newCardList.Add(listIndex[0]);
+                    parts.Add(listIndex[0]);
                 }
-                newCardList.Add(total - listIndex[0]);
+                parts.Add(total - listIndex[0]);
             } else if(quantity == 1)
             {
-                newCardList.Add(total);
+                parts.Add(total);
             }
-            return newCardList;
+            return parts;
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace VellaDor.Zombie.Controller
 
         public override void Execute()
         {
-            int passingTime = this.passingTime * 60 * 60;
+            int passingSeconds = this.passingTime * 60 * 60;
             for (int i = 0; i < roomViewModelCollection.Count; i++)
             {
                 if (!roomViewModelCollection[i].model.IsUnlocked)
@@ -32,11 +32,11 @@ namespace VellaDor.Zombie.Controller
                     continue;
                 }
                 RoomViewModel vm = roomViewModelCollection[i];
-                double time = passingTime + vm.model.CurrentLoadingTime;
+                double time = passingSeconds + vm.model.CurrentLoadingTime;
                 if (!vm.model.AutoCollectProduction)
                 {
 
-                    if (vm.model.CurrentLoadingTime <= passingTime)
+                    if (vm.model.CurrentLoadingTime <= passingSeconds)
                     {
                         vm.model.CurrentRoomRevenue = vm.model.RoomRevenue;
                         vm.model.CurrentLoadingTime = vm.model.TotalLoadingTime;
@@ -45,7 +45,7 @@ namespace VellaDor.Zombie.Controller
                     }
                     else
                     {
-                        vm.model.CurrentLoadingTime -= passingTime;
+                        vm.model.CurrentLoadingTime -= passingSeconds;
 
                     }
                 }
@@ -54,7 +54,7 @@ namespace VellaDor.Zombie.Controller
                     // Each whole cycle in the combined time adds RoomRevenue: TotalLoadingTime 60,
                     // CurrentLoadingTime 20 and 1 hour give 3620 seconds, 60 cycles and 20 seconds
                     // left.
-                    vm.model.CurrentRoomRevenue += (BigDouble)Math.Floor(time / vm.model.TotalLoadingTime) * vm.model.RoomRevenue;
+                    vm.model.CurrentRoomRevenue += Math.Floor(time / vm.model.TotalLoadingTime) * vm.model.RoomRevenue;
                     vm.model.CurrentLoadingTime = time % vm.model.TotalLoadingTime;
                     vm.view.SetGasProduction(ZombieMath.ConvertToWackyString(vm.model.CurrentRoomRevenue, 2));
                 }
