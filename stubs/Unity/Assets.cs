@@ -170,18 +170,18 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string dataPath;
+        static string persistentPath;
 
         /// <summary>Set by the host, else UNITY_PERSISTENT_DATA_PATH, else a folder in the temp dir; made if missing.</summary>
         public static string persistentDataPath
         {
             get
             {
-                string path = dataPath ?? Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? Path.Combine(Path.GetTempPath(), "unity-persistent-data");
+                string path = persistentPath ?? Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? Path.Combine(Path.GetTempPath(), "unity-persistent-data");
                 Directory.CreateDirectory(path);
                 return path;
             }
-            set { dataPath = value; }
+            set { persistentPath = value; }
         }
 
         /// <summary>The device's connection; the host may change it.</summary>

@@ -134,7 +134,7 @@ namespace strange.extensions.command.impl
                 }
                 return Bind(injectionBinder.GetInstance<T>());
             }
-            return Bind((object)typeof(T));
+            return Bind(typeof(T));
         }
 
         /// <summary>Binding the same key again returns the same binding, so To adds commands.</summary>
