@@ -15,23 +15,23 @@ namespace VellaDor.Zombie.Battle
         /// <summary>The row whose Chesttype names the chest type.</summary>
         public static ChestDataRawData ReadChestData(ChestType chestType)
         {
-            return Resources.Load<ChestData>("VellaDor.Database.Google.ChestData").dataArray.First(e => e.Chesttype == chestType.ToString());
+            return Resources.Load<ChestData>(BattlePrefabName.CHEST_CONFIG_DATA).dataArray.First(e => e.Chesttype == chestType.ToString());
         }
 
         /// <summary>For each rarity, the cards needed at each level.</summary>
         public static Dictionary<RarityType, int[]> ReadCardLevelData()
         {
-            return Resources.Load<CardLevelData>("VellaDor.Database.Google.CardLevelData").dataArray.ToDictionary(e => e.RARITYTYPE, e => e.Cards);
+            return Resources.Load<CardLevelData>(BattlePrefabName.CARD_LEVEL_CONFIG_DATA).dataArray.ToDictionary(e => e.RARITYTYPE, e => e.Cards);
         }
 
         public static List<RoomAchievementsRawData> ReadRoomAchievementsData()
         {
-            return Resources.Load<RoomAchievements>("VellaDor.Database.Google.RoomAchievements").dataArray.ToList();
+            return Resources.Load<RoomAchievements>(BattlePrefabName.ROOM_ACHIEVEMENTS_DATA).dataArray.ToList();
         }
 
         public static List<AllRoomAchievementsRawData> ReadAllRoomAchievementsData()
         {
-            return Resources.Load<AllRoomAchievements>("VellaDor.Database.Google.AllRoomAchievements").dataArray.ToList();
+            return Resources.Load<AllRoomAchievements>(BattlePrefabName.All_ROOM_ACHIEVEMENTS_DATA).dataArray.ToList();
         }
     }
 }
