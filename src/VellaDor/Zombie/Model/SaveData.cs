@@ -19,15 +19,15 @@ namespace VellaDor.Zombie.Model
 
         public void Load(PlayerSaveData table)
         {
-            string[] s = table.Sections;
-            Detail = JsonConvert.DeserializeObject<PlayerDetail>(s[0]);
-            Bonus = JsonConvert.DeserializeObject<PlayerBonus>(s[1]);
-            OtherInfo = JsonConvert.DeserializeObject<PlayerOtherInformation>(s[2]);
-            Tap = JsonConvert.DeserializeObject<TapBonus>(s[3]);
-            Car = JsonConvert.DeserializeObject<Vehicle>(s[4]);
-            Settings = JsonConvert.DeserializeObject<PlayerSettings>(s[5]);
-            Tutorial = JsonConvert.DeserializeObject<TutorialProgression>(s[6]);
-            ExtraInfoForAnalytic = JsonConvert.DeserializeObject<ExtraInformationForAnalytic>(s[7]);
+            string[] sections = table.Sections;
+            Detail = JsonConvert.DeserializeObject<PlayerDetail>(sections[0]);
+            Bonus = JsonConvert.DeserializeObject<PlayerBonus>(sections[1]);
+            OtherInfo = JsonConvert.DeserializeObject<PlayerOtherInformation>(sections[2]);
+            Tap = JsonConvert.DeserializeObject<TapBonus>(sections[3]);
+            Car = JsonConvert.DeserializeObject<Vehicle>(sections[4]);
+            Settings = JsonConvert.DeserializeObject<PlayerSettings>(sections[5]);
+            Tutorial = JsonConvert.DeserializeObject<TutorialProgression>(sections[6]);
+            ExtraInfoForAnalytic = JsonConvert.DeserializeObject<ExtraInformationForAnalytic>(sections[7]);
         }
     }
 
@@ -57,10 +57,10 @@ namespace VellaDor.Zombie
 
         public void Load(WeaponNAbilitySaveData table)
         {
-            string[] s = table.Sections;
-            weaponCollection = JsonConvert.DeserializeObject<WeaponCollection>(s[0]);
-            activeAbilityCollection = JsonConvert.DeserializeObject<ActiveAbilityCollection>(s[1]);
-            passiveAbilityCollection = JsonConvert.DeserializeObject<PassiveAbilityCollection>(s[2]);
+            string[] sections = table.Sections;
+            weaponCollection = JsonConvert.DeserializeObject<WeaponCollection>(sections[0]);
+            activeAbilityCollection = JsonConvert.DeserializeObject<ActiveAbilityCollection>(sections[1]);
+            passiveAbilityCollection = JsonConvert.DeserializeObject<PassiveAbilityCollection>(sections[2]);
         }
     }
 }
