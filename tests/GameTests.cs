@@ -68,7 +68,7 @@ public class GameTests : IDisposable
     public void SavedGameComesBackOnTheNextStart()
     {
         Start().Rooms[0].view.Unlock();
-        scene.Signals.changeGasSignal.Dispatch((BigDouble)500, false);
+        scene.Signals.changeGasSignal.Dispatch(500, false);
         scene.Rooms[1].model.Level = 7;
         Restart(DateTime.Now);
         Assert.Equal((BigDouble)500, scene.Player.Detail.gas);
@@ -89,7 +89,7 @@ public class GameTests : IDisposable
     public void TimeAwayCreditsEveryAutoCollectRoomAndNeverRunsBackwards()
     {
         Start().Rooms[0].view.Unlock();
-        scene.Signals.changeGasSignal.Dispatch((BigDouble)8, false);
+        scene.Signals.changeGasSignal.Dispatch(8, false);
         scene.Rooms[1].view.Unlock();
         scene.Rooms[0].model.AutoCollectProduction = scene.Rooms[1].model.AutoCollectProduction = true;
         scene.Player.Bonus.IsApplyFogAway = true;
@@ -186,14 +186,14 @@ public class GameTests : IDisposable
     public void PassingTimeFillsOneBatchOrEveryCycleForAutoCollectRooms()
     {
         Start().Rooms[0].view.Unlock();
-        scene.Signals.changeGasSignal.Dispatch((BigDouble)8, false);
+        scene.Signals.changeGasSignal.Dispatch(8, false);
         scene.Rooms[1].view.Unlock();
         scene.Rooms[1].model.AutoCollectProduction = true;
         scene.Get<PassingTimeSignal>().Dispatch(1);
         Assert.Equal(scene.Rooms[0].model.RoomRevenue, scene.Rooms[0].model.CurrentRoomRevenue);
         Assert.Equal("4", scene.Rooms[0].view.gasProduction);
         var auto = scene.Rooms[1].model;
-        Assert.Equal((BigDouble)Math.Floor(3600.0 / auto.TotalLoadingTime) * auto.RoomRevenue, auto.CurrentRoomRevenue);
+        Assert.Equal(Math.Floor(3600.0 / auto.TotalLoadingTime) * auto.RoomRevenue, auto.CurrentRoomRevenue);
         scene.Rooms[0].model.CurrentLoadingTime = 5000;
         scene.Get<PassingTimeSignal>().Dispatch(1);
         Assert.Equal(1400, scene.Rooms[0].model.CurrentLoadingTime);
@@ -203,7 +203,7 @@ public class GameTests : IDisposable
     public void MovingOnUnlocksAtItsRoomAndResetsTheRun()
     {
         Start().Rooms[0].view.Unlock();
-        scene.Signals.changeGasSignal.Dispatch((BigDouble)1000000, false);
+        scene.Signals.changeGasSignal.Dispatch(1000000, false);
         scene.Rooms[1].view.Unlock();
         BigDouble gas = scene.Player.Detail.gas;
         scene.Rooms[1].view.Unlock();

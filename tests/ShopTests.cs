@@ -40,13 +40,13 @@ public class ShopTests : IDisposable
         var slot = shop.previewView.slot1View;
         Assert.Equal("BigLegendaryChest", slot.data.TYPEOFPACK.ToString());
         Assert.Matches(@"^\d+D \d+H$", slot.timeRemainString);
-        scene.Signals.changeDiamondSignal.Dispatch((BigDouble)299);
+        scene.Signals.changeDiamondSignal.Dispatch(299);
         scene.Buy(slot);
         Assert.Equal((BigDouble)299, scene.Player.Detail.diamond);
         Assert.Equal(0, scene.Player.OtherInfo.slot1BoughtTime);
         Assert.Equal(0, scene.RunClosingChests(40).Count);
 
-        scene.Signals.changeDiamondSignal.Dispatch((BigDouble)1);
+        scene.Signals.changeDiamondSignal.Dispatch(1);
         shop.detailView.btnBuy.SimulateClick();
         Assert.Equal((BigDouble)50, scene.Player.Detail.diamond);
         Assert.Equal("1/2 Available", shop.detailView.availableText.text);
@@ -79,7 +79,7 @@ public class ShopTests : IDisposable
             Assert.Equal(1, scene.Player.OtherInfo.slot2BoughtTime);
             Assert.Equal("1/2 Available", shop.detailView.availableText.text);
 
-            scene.Signals.changeDiamondSignal.Dispatch((BigDouble)300);
+            scene.Signals.changeDiamondSignal.Dispatch(300);
             Buy(shop.previewView.slot2View, 7);
             Assert.Equal(5, scene.Player.Detail.toolbox);
             Buy(shop.previewView.slot1View, 5);

@@ -77,7 +77,7 @@ namespace VellaDor.HTTP
 			}else if(fieldType == typeof(List<string>)){
 				List<string> list = new List<string>();
 				foreach (JSONNode item in node.Childs) {
-					list.Add((string)item);
+					list.Add(item);
 				}
 				SetValue(field, isField, list);
 			}else{

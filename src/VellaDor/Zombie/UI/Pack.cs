@@ -53,7 +53,7 @@ namespace VellaDor.Zombie.UI
 			PackView.popUpView.SetNormal(weaponIcon);
 			PackView.popUpView.SetNormal(weaponName);
 			// Restores the rarity color from RarityValue after SetGrayScale turned the text white.
-			rarityTypeText.color = (Color)RarityValue.color[weaponData.rarityType];
+			rarityTypeText.color = RarityValue.color[weaponData.rarityType];
 		}
 	}
 

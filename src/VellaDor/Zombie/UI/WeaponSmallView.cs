@@ -22,7 +22,7 @@ namespace VellaDor.Zombie.UI
 			levelText.text = "Level " + data.Level.ToString();
 			// The card table is indexed by rarity and then by current level to give the cards
 			// needed to level up, e.g. 6 cards with 10 needed shows 6/10 and fills the bar to 0.6.
-			int cardForNextLevel = ConfigReader.ReadCardLevelData()[data.rarityType][(int)data.Level];
+			int cardForNextLevel = ConfigReader.ReadCardLevelData()[data.rarityType][data.Level];
 			progressText.text = data.Cards.ToString() + "/" + cardForNextLevel.ToString();
 			//init progress bar;
 			if(data.Level == 0)

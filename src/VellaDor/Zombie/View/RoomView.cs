@@ -87,7 +87,7 @@ namespace VellaDor.Zombie.View
         public void Collect()
         {
             BigDouble revenue = viewModel.model.CurrentRoomRevenue;
-            viewModel.model.CurrentRoomRevenue = (BigDouble)0L;
+            viewModel.model.CurrentRoomRevenue = 0;
             SetGasProduction("0");
             signalManager.changeGasSignal.Dispatch(revenue, false);
         }
